@@ -137,7 +137,7 @@ public partial class FrontEnd_DumpComponentInfoInDB : FT.BasePageUI
 
                 Database ODINDB = DatabaseFactory.CreateDatabase(connString, true);
 
-                string[] detectClientInfoArray = sComponentInfo.Trim().Split('|');
+                string[] detectClientInfoArray = sComponentInfo.Trim().Split('~');
 
                 if (detectClientInfoArray.Length > 1)
                 {
