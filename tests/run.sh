@@ -42,6 +42,8 @@ send --data param=1 --data-urlencode "$(qs param)" > /dev/null
 check "a request holding param stores nothing" "$(rows param)" 0
 send --data-urlencode "sComponentInfo=a|b~c|d" > /dev/null
 check "too few fields are logged in FE" "$(grep -c IndexOutOfRangeException src/Logs/FE.log)" 1
+(for i in $(seq 40); do send --data-urlencode "sComponentInfo=$(rec many a$i 1.0)~$(rec many b$i 1.0)" > /dev/null & done; wait)
+check "requests at once store all their records" "$(rows many)" 80
 
 send --data type=1 --data-urlencode "enct=$(printf %s "$(qs base64)" | base64 -w0)" > /dev/null
 check "type=1 stores both records" "$(rows base64)" 2
