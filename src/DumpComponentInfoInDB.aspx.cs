@@ -59,12 +59,12 @@ public partial class FrontEnd_DumpComponentInfoInDB : FT.BasePageUI
 
             try
             {
-                string prmType = Convert.ToString(Request.QueryString["type"]);
+                string prmType = Request.QueryString["type"];
                 if (prmType == "1" || prmType == "2")
                 {
                     if (Request.QueryString["enct"] != null)
                     {
-                        string encStr = Convert.ToString(Request.QueryString["enct"]);
+                        string encStr = Request.QueryString["enct"];
                         #region New Code
                         //1-ALS
                         if (prmType == "1")
@@ -89,7 +89,7 @@ public partial class FrontEnd_DumpComponentInfoInDB : FT.BasePageUI
                         //2-WAVE
                         else if (prmType == "2")
                         {
-                            nvQS = HttpUtility.ParseQueryString(CommonMethods.DecryptTDES(encStr, (ConfigManager.WAVE_API_KEY)));
+                            nvQS = HttpUtility.ParseQueryString(CommonMethods.DecryptTDES(encStr, ConfigManager.WAVE_API_KEY));
                             ErrorLog.WriteLog("DumpComponentInfoInDB.aspx", "2.DumpComponentInfoInDBParameter", MaskPassword(nvQS));
                         }
                         #endregion
@@ -126,7 +126,7 @@ public partial class FrontEnd_DumpComponentInfoInDB : FT.BasePageUI
                 }
                 if (nvQS["sComponentInfo"] != null)
                 {
-                    sComponentInfo = nvQS["sComponentInfo"].ToString().Trim().Replace("%20", " ");
+                    sComponentInfo = nvQS["sComponentInfo"].Trim().Replace("%20", " ");
                 }
 
 
@@ -156,7 +156,7 @@ public partial class FrontEnd_DumpComponentInfoInDB : FT.BasePageUI
                         szCompVersion = detectClientInfoSub[8];
                         szCompProductVersion = detectClientInfoSub[9];
                         szCompModifiedDate = detectClientInfoSub[10];
-                        szCompModifiedDate = szCompModifiedDate.ToString().Replace("%20", " ");
+                        szCompModifiedDate = szCompModifiedDate.Replace("%20", " ");
                         szCompSize = detectClientInfoSub[11];
 
 
