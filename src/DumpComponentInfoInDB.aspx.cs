@@ -131,9 +131,7 @@ public partial class FrontEnd_DumpComponentInfoInDB : FT.BasePageUI
 
 
                 // Update Connection string depends upon configuration.
-                string connString = string.Empty;
-
-                connString = GenericConfigManager.ODIN_CONN_STRING;
+                string connString = GenericConfigManager.ODIN_CONN_STRING;
 
                 Database ODINDB = DatabaseFactory.CreateDatabase(connString, true);
 
